@@ -1,0 +1,75 @@
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata;
+using System;
+using System.Data.SqlClient;
+
+namespace TimeTrack.Data.Models
+{
+    public class DataContext : DbContext
+    {
+        /// <summary>
+        /// Migrates on every construction, and any migration failure is swallowed, so a context may
+        /// open on an outdated schema.
+        /// </summary>
+        public DataContext() {
+            try
+            {
+                Database.Migrate();
+            }
+            catch (Exception)
+            {
+            }
+
+        }
+        public DbSet<Customer> Customers { get; set; }                
+        public DbSet<CustomerAttendance> CustomerAttendances { get; set; }
+        public DbSet<CustomerAssignment> CustomerAssignments { get; set; }
+        public DbSet<Employee> Employees { get; set; }        
+        public DbSet<AssignmentStatusCode> AssignmentStatusCodes { get; set; }
+        public DbSet<AttendanceStatusCode> AttendanceStatusCodes { get; set; }
+        public DbSet<EmployeeSession> EmployeeSessions { get; set; }
+        public DbSet<Site> Site { get; set; }
+        
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            // Keys for these entities come from outside, so inserts must supply Id themselves.
+            modelBuilder.Entity<Customer>().Property(x => x.Id).ValueGeneratedNever();
+            modelBuilder.Entity<CustomerAssignment>().Property(x => x.Id).ValueGeneratedNever();
+            modelBuilder.Entity<Site>().Property(x => x.Id).ValueGeneratedNever();
+            modelBuilder.Entity<AssignmentStatusCode>().Property(x => x.Id).ValueGeneratedNever();
+            modelBuilder.Entity<AttendanceStatusCode>().Property(x => x.Id).ValueGeneratedNever();
+
+            // Each attendance needs an assignment; deleting an assignment deletes its attendance.
+            modelBuilder.Entity<CustomerAttendance>()
+                .HasOne(x => x.CustomerAssignment)
+                .WithMany(c => c.CustomerAttendances)
+                .IsRequired()
+                .OnDelete(DeleteBehavior.Cascade);
+
+            // Same relationship declared from the assignment side; both sides must agree.
+            modelBuilder.Entity<CustomerAssignment>()
+                .HasMany(x => x.CustomerAttendances)
+                .WithOne(c => c.CustomerAssignment)
+                .IsRequired()
+                .OnDelete(DeleteBehavior.Cascade);
+
+        }
+
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
+        {
+            // Shared per-machine data folder, so every user on the computer works against one
+            // database file.
+            var folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+
+            // The backslash in the path assumes Windows separators.
+            SqliteConnection connection = new SqliteConnection(
+                        new SqliteConnectionStringBuilder()
+                        {
+                            DataSource = $@"{folder}\SCWDTimeTracker\tt.db"                                                        
+                        }.ToString());
+
+            optionsBuilder.UseSqlite(connection);
+        }
+    }
+}
