@@ -12,6 +12,7 @@ using TimeTrack.App.Views.Administration.Views.Reports;
 using TimeTrack.App.Views.Administration.Views.Reports.Views;
 using TimeTrack.App.Views.Login;
 using TimeTrack.Business.Managers;
+using TimeTrack.Data;
 using TimeTrack.Data.Migrations;
 using TimeTrack.Data.Models;
 using TimeTrack.Data.Repositories;

@@ -1,6 +1,6 @@
 using System;
 using TimeTrack.App.Models;
-using TimeTrack.Data.Enums;
+using AttendanceStatus = TimeTrack.Data.Enums.AttendanceStatus;
 
 namespace TimeTrack.App.Services
 {

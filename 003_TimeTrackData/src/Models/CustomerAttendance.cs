@@ -5,6 +5,7 @@ namespace TimeTrack.Data.Models
     public class CustomerAttendance
     {
         public int Id { get; set; }
+        public int? CustomerId { get; set; }
         public int CustomerAssignmentId { get; set; }
         public CustomerAssignment CustomerAssignment { get; set; }
         public DateTimeOffset AttendanceDate { get; set; }

@@ -87,6 +87,11 @@ namespace TimeTrack.Data.Repositories
                 .OrderBy(x => x.Customer.LastName);
         }
 
+        public IQueryable<CustomerAssignment> GetAllBetweenDates(DateTimeOffset start, DateTimeOffset end)
+        {
+            return GetAllCurrentByDateRange(start.Date, end.Date);
+        }
+
         public CustomerAssignment GetById(int id)
         {
             // Loads each attendance together with its status code, so callers can read the

@@ -33,6 +33,11 @@ namespace TimeTrack.Data.Services
             return _customerRespository.GetById(id);
         }
 
+        public Customer GetByStringId(string id)
+        {
+            return _customerRespository.GetByStringId(id);
+        }
+
         public bool Update(Customer entity)
         {
             return _customerRespository.Update(entity);

@@ -29,9 +29,19 @@ namespace TimeTrack.Data.Services
             return _employeeRepository.GetAll();
         }
 
+        public Employee GetById(int id)
+        {
+            return _employeeRepository.GetById(id);
+        }
+
         public Employee GetByStringId(string id)
         {
             return _employeeRepository.GetByStringId(id);
+        }
+
+        public bool Update(Employee entity)
+        {
+            return _employeeRepository.Update(entity);
         }
 
         /// <summary>

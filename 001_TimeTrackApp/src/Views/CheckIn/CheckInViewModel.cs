@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using TimeTrack.App.Services;
 using TimeTrack.App.Views.Login;
-using TimeTrack.Business.Services;
 using TimeTrack.Data.Models;
 using TimeTrack.Data.Services;
 

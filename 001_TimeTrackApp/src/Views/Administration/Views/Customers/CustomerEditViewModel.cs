@@ -4,9 +4,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using TimeTrack.App.Views.Administration.Views.Attendance;
-using TimeTrack.Business.Dtos;
 using TimeTrack.Data.Models;
 using TimeTrack.Data.Services;
 

@@ -1,8 +1,7 @@
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using Microsoft.Extensions.DependencyInjection;
-using TimeTrack.Business.Dtos;
 using TimeTrack.Data.Services;
 using TimeTrack.Data.Models;
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using TimeTrack.App.Models;
 using TimeTrack.App.Services;
 using TimeTrack.Data.Models;

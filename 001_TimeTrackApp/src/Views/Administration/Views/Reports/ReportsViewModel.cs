@@ -4,7 +4,7 @@ using System.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using TimeTrack.App.Models;
 using TimeTrack.App.Services;
 using TimeTrack.App.Views.Administration.Views.Attendance;

@@ -3,8 +3,7 @@ using System.Linq;
 using System.Windows.Data;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
-using TimeTrack.Business.Dtos;
+using CommonServiceLocator;
 using TimeTrack.Data.Models;
 using TimeTrack.Data.Services;
 
