@@ -13,8 +13,8 @@ namespace TimeTrack.Data
     {
         public static void Initialize(DataContext context)
         {
-            // Creates the schema straight from the model, bypassing migrations, so a database made
-            // here has no migration history.
+            // DataContext's constructor has already migrated the schema; this creates it from the
+            // model only where none exists.
             context.Database.EnsureCreated();
 
             // The admin row is added only when no employee exists. Its password is stored as a

@@ -1,7 +1,9 @@
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Metadata;
 using System;
+using System.IO;
 using System.Data.SqlClient;
 
 namespace TimeTrack.Data.Models
@@ -56,11 +58,18 @@ namespace TimeTrack.Data.Models
 
         }
 
+        protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
+        {
+            // SQLite stores DateTimeOffset as TEXT; mapped as text it can be ordered and compared.
+            configurationBuilder.Properties<DateTimeOffset>().HaveConversion<string>();
+        }
+
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             // Shared per-machine data folder, so every user on the computer works against one
             // database file.
             var folder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            Directory.CreateDirectory($@"{folder}\SCWDTimeTracker");
 
             // The backslash in the path assumes Windows separators.
             SqliteConnection connection = new SqliteConnection(
@@ -70,6 +79,9 @@ namespace TimeTrack.Data.Models
                         }.ToString());
 
             optionsBuilder.UseSqlite(connection);
+            // The snapshot marks the status-code keys as generated and the model does not; that
+            // difference alone must not stop Migrate.
+            optionsBuilder.ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning));
         }
     }
 }

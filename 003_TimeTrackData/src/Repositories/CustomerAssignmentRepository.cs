@@ -50,7 +50,7 @@ namespace TimeTrack.Data.Repositories
         {
             // The StartDate check applies only when EndDate is set, so open-ended active
             // assignments pass regardless of when they start.
-            return _context.CustomerAssignments.Where(x => (x.EndDate == null || (x.EndDate.Value.Date >= date.Date && x.StartDate <= date)) && x.Active)
+            return _context.CustomerAssignments.Where(x => (x.EndDate == null || (x.EndDate.Value.Date >= date.Date && x.StartDate <= date.DateTime)) && x.Active)
                 .Include(x => x.CustomerAttendances)
                 .Include(x => x.Customer)
                 .Include(x => x.Status)

@@ -103,13 +103,12 @@ namespace TimeTrack.Data.Repositories
         {
             var startDate = start.Date;
             // Widening the end by one day keeps records from the last requested day. For example,
-            // an end of 7 March becomes 8 March 00:00 as the upper bound, and the comparison is
-            // inclusive.
+            // an end of 7 March becomes 8 March 00:00 as the upper bound, which is excluded.
             var endDate = end.Date.AddDays(1);
             // Only the first site row is read. Its Id becomes the prefix of every exported
             // CustomerId, so the export expects at least one site row.
             var site = _context.Site.FirstOrDefault();
-            return _context.CustomerAttendances.Where(x => x.AttendanceDate >= startDate && x.AttendanceDate <= endDate)
+            return _context.CustomerAttendances.Where(x => x.AttendanceDate >= startDate && x.AttendanceDate < endDate)
                 .Include(ca => ca.CustomerAssignment).ThenInclude(c => c.Customer)
                 .Select(x =>
                 new AttendanceExport
@@ -126,7 +125,7 @@ namespace TimeTrack.Data.Repositories
                     AttendanceStatusCodeId = x.AttendanceStatusCodeId,
                     Validated = x.Validated,
                     TotalTime = x.TotalTime.TotalMinutes
-                }).OrderBy(x => x.AttendanceDate);
+                }).AsEnumerable().OrderBy(x => x.AttendanceDate).AsQueryable();
         }
 
         /// <summary>
@@ -145,7 +144,7 @@ namespace TimeTrack.Data.Repositories
             // both cover the same span.
             var assignments = _customerAssignmentService.GetAllCurrentByDateRange(startDate, endDate.AddDays(1));
             var attendances = _context.CustomerAttendances
-                .Where(x => x.AttendanceDate >= startDate && x.AttendanceDate <= endDate.AddDays(1))
+                .Where(x => x.AttendanceDate >= startDate && x.AttendanceDate < endDate.AddDays(1))
                 .Include(x => x.AttendanceStatusCode);
 
             // GroupJoin keeps every current assignment even when it has no attendances. Such an
@@ -269,11 +268,11 @@ namespace TimeTrack.Data.Repositories
             // attendance entities.
             var reports = new List<PrintedWeeklyReportModel>();
 
-            // The range handling matches GetWeeklyReport: the assignment range and the inclusive
+            // The range handling matches GetWeeklyReport: the assignment range and the exclusive
             // attendance bound both extend one day past end.
             var assignments = _customerAssignmentService.GetAllCurrentByDateRange(start, end.AddDays(1));
             var attendances = _context.CustomerAttendances
-                .Where(x => x.AttendanceDate >= start && x.AttendanceDate <= end.AddDays(1))
+                .Where(x => x.AttendanceDate >= start && x.AttendanceDate < end.AddDays(1))
                 .Include(x => x.AttendanceStatusCode);
 
             foreach (var assignment in assignments.GroupJoin(attendances, c => c.Id, a => a.CustomerAssignmentId, (cust, att) => new

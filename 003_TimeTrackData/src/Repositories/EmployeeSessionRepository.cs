@@ -15,7 +15,8 @@ namespace TimeTrack.Data.Repositories
         public IQueryable<EmployeeSession> GetAll()
         {
             // Only open sessions: no termination time yet, or one still in the future.
-            return _context.EmployeeSessions.Where(x => x.SessionTerminate == null || x.SessionTerminate > DateTimeOffset.Now);
+            var now = DateTimeOffset.Now;
+            return _context.EmployeeSessions.Where(x => x.SessionTerminate == null || x.SessionTerminate > now);
         }
 
         public EmployeeSession GetById(int id)

@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using TimeTrack.Data;
+using TimeTrack.Data.Models;
+using Xunit;
+
+namespace TimeTrack.Tests
+{
+    public class DataTests : DatabaseTest
+    {
+        [Fact]
+        public void NewDatabaseIsMigratedAndSeededOnce()
+        {
+            Assert.Contains(Context.Database.GetAppliedMigrations(), m => m.EndsWith("_InitialCreate"));
+            DataInitializer.Initialize(new DataContext());
+            Assert.Equal("admin", Assert.Single(Context.Employees.ToList()).Username);
+            Assert.Equal(3, Context.AssignmentStatusCodes.Count());
+            Assert.Equal(9, Context.AttendanceStatusCodes.Count());
+            Assert.Equal(106, Assert.Single(Context.Site.ToList()).Id);
+        }
+
+        [Fact]
+        public void AssignmentLeavesTheUncheckedListOnceItHasARecordThatDay()
+        {
+            var first = AddAssignment(1, "Baker", Sunday.AddDays(-10));
+            AddAssignment(2, "Adams", Sunday.AddDays(-10), Sunday.AddDays(30));
+            Assert.Equal(new[] { 2, 1 }, Assignments.GetAllCurrentWithoutAttendanceByDate(Sunday).Select(a => a.Id).ToArray());
+
+            AddAttendance(first, Sunday, 9, 17);
+            Assert.Equal(2, Assert.Single(Assignments.GetAllCurrentWithoutAttendanceByDate(Sunday).ToList()).Id);
+            Assert.Equal(2, Assignments.GetAllCurrentWithoutAttendanceByDate(Sunday.AddDays(1)).Count());
+        }
+
+        [Fact]
+        public void WeeklyReportPutsEachRecordInItsWeekdaySlot()
+        {
+            var first = AddAssignment(1, "Baker", Sunday.AddDays(-10));
+            AddAssignment(2, "Adams", Sunday.AddDays(-10));
+            var monday = AddAttendance(first, Sunday.AddDays(1), 9, 17);
+            var friday = AddAttendance(first, Sunday.AddDays(5), 9, 12);
+            AddAttendance(first, Sunday.AddDays(7), 9, 17);
+
+            var rows = Attendances.GetWeeklyReport(Sunday, Sunday.AddDays(6)).ToList();
+            var baker = rows.Single(r => r.CustomerAssignment.Id == 1);
+            Assert.Equal(monday.Id, baker.MondayAttendance.Id);
+            Assert.Equal(friday.Id, baker.FridayAttendance.Id);
+            Assert.Null(baker.SundayAttendance);
+            Assert.Equal("11:00", baker.TotalWeeklyTime);
+            Assert.Equal("00:00", rows.Single(r => r.CustomerAssignment.Id == 2).TotalWeeklyTime);
+        }
+
+        [Fact]
+        public void ExportRowsCarrySiteIdAndMinutesAndOnlyEndedAssignments()
+        {
+            var first = AddAssignment(1, "Baker", Sunday.AddDays(-10));
+            AddAssignment(2, "Adams", Sunday.AddDays(-10), Sunday.AddDays(2), status: 3);
+            var record = AddAttendance(first, Sunday.AddDays(1), 9, 17);
+            record.LunchTime = TimeSpan.FromMinutes(30);
+            Attendances.Update(record);
+
+            var row = Assert.Single(Attendances.GetAllForExport(Sunday, Sunday.AddDays(6)).ToList());
+            Assert.Equal($"106-{record.Id}", row.CustomerId);
+            Assert.Equal(30, row.Lunch);
+            Assert.Equal(450, row.TotalTime);
+            var ended = Assert.Single(Assignments.GetAllForExport(Sunday, Sunday.AddDays(6)).ToList());
+            Assert.Equal((2, "Dropped"), (ended.AssignmentId, ended.AssignmentStatus));
+        }
+
+        [Fact]
+        public void EndAllSessionsLeavesNoOpenSession()
+        {
+            var admin = Context.Employees.Single();
+            Sessions.StartSession(admin.Id, DateTimeOffset.Now);
+            Sessions.StartSession(admin.Id, DateTimeOffset.Now);
+            Assert.Equal(2, Context.EmployeeSessions.Count(s => s.SessionTerminate == null));
+
+            Sessions.EndAllSessions();
+            Assert.Empty(new TimeTrack.Data.Services.EmployeeSessionService(new TimeTrack.Data.Repositories.EmployeeSessionRepository(Context)).GetAll());
+        }
+    }
+}
