@@ -1,6 +1,8 @@
 using System;
+using System.Data;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using TimeTrack.App.Services;
 using TimeTrack.Data;
 using TimeTrack.Data.Models;
 using Xunit;
@@ -48,6 +50,11 @@ namespace TimeTrack.Tests
             Assert.Null(baker.SundayAttendance);
             Assert.Equal("11:00", baker.TotalWeeklyTime);
             Assert.Equal("00:00", rows.Single(r => r.CustomerAssignment.Id == 2).TotalWeeklyTime);
+
+            var printed = ImportExportService.ToDataTable(Attendances.GetWeeklyReportToPrint(Sunday, Sunday.AddDays(6)).ToList());
+            var printedBaker = printed.Rows.Cast<DataRow>().Single(r => (string)r["LastName"] == "Baker");
+            Assert.Equal(("No Record", "09:00 AM", "08:00", "03:00", "11:00"), ((string)printedBaker["SundayTotalTime"],
+                (string)printedBaker["MondayCheckIn"], (string)printedBaker["MondayTotalTime"], (string)printedBaker["FridayTotalTime"], (string)printedBaker["TotalWeeklyTime"]));
         }
 
         [Fact]

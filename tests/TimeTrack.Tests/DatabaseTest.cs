@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GalaSoft.MvvmLight.Messaging;
 using TimeTrack.Business.Managers;
 using TimeTrack.Data;
@@ -18,6 +19,7 @@ namespace TimeTrack.Tests
     public abstract class DatabaseTest
     {
         protected static readonly DateTime Sunday = new DateTime(2026, 3, 1);
+        protected static readonly DateTime Monday = Sunday.AddDays(1);
         protected readonly DataContext Context;
         protected readonly CustomerAssignmentService Assignments;
         protected readonly CustomerAttendanceService Attendances;
@@ -29,6 +31,7 @@ namespace TimeTrack.Tests
             new DataContext().Database.EnsureDeleted();
             DataInitializer.Initialize(new DataContext());
             Messenger.Reset();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Context = new DataContext();
             Assignments = new CustomerAssignmentService(new CustomerAssignmentRepository(Context));
             Attendances = new CustomerAttendanceService(new CustomerAttendanceRepository(Context, Assignments));

@@ -98,7 +98,7 @@ namespace TimeTrack.App.Services
                 csvData.Rows.Add(data);
             }
             // Column layout: 0 assignment id, 1 description, 2 customer id, 3 last name, 4 first
-            // name, 5 case id, 7 start, 8 estimated end, 9 hours.
+            // name, 5 case id, 6 YTD incentive total, 7 start, 8 estimated end, 9 hours.
             foreach (DataRow row in csvData.Rows)
             {
                 // Failed parses leave 0, which the zero-id checks below send to the exception
@@ -107,8 +107,8 @@ namespace TimeTrack.App.Services
                 int.TryParse(row[5].ToString(), out int caseId);
                 int.TryParse(row[0].ToString(), out int assignmentId);
                 decimal.TryParse(row[9].ToString(), out decimal assignmentCompletedHours);
-                // Reads column 5, the same column parsed as case id, stripped of "$".
-                decimal.TryParse(Convert.ToString(row[5]).Replace("$", string.Empty), out decimal incentiveTotal);
+                // Reads column 6, the YTD incentive total, stripped of "$".
+                decimal.TryParse(Convert.ToString(row[6]).Replace("$", string.Empty), out decimal incentiveTotal);
                 
                 // 2) Load file and update the database
                 // [2.1] update customer

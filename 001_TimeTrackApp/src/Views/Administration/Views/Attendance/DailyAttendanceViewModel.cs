@@ -395,8 +395,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
             SavingBulkChangesMessage = "Saving...";
             if(StatusForAllUncheckedAttendance != 0)
             {
-                // Each customer gets a new Scheduled record whatever status was picked; the
-                // selected code only enables the action.
+                // Each customer gets a new record with the status that was picked.
                 foreach(var customer in CustomersWithoutAttendance)
                 {
                     var customerAssignmentId = customer.Customer.CurrentAssignmentId();
@@ -412,7 +411,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                         CustomerId = customer.CustomerId,
                         AttendanceDate = SelectedDate.Date,
                         CustomerAssignmentId = customerAssignmentId,
-                        AttendanceStatusCodeId = (int)Models.AttendanceStatus.Scheduled,
+                        AttendanceStatusCodeId = StatusForAllUncheckedAttendance,
                         
                     };
 

@@ -148,7 +148,8 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         public void SearchCustomers()
         {
-            RaisePropertyChanged("FilteredCustomerAssignments");
+            RaisePropertyChanged("FilteredCurrentCustomerAssignments");
+            RaisePropertyChanged("FilteredPastCustomerAssignments");
         }
     }
 }
