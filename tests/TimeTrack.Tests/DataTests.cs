@@ -5,6 +5,8 @@ using Microsoft.EntityFrameworkCore;
 using TimeTrack.App.Services;
 using TimeTrack.Data;
 using TimeTrack.Data.Models;
+using TimeTrack.Data.Repositories;
+using TimeTrack.Data.Services;
 using Xunit;
 
 namespace TimeTrack.Tests
@@ -83,7 +85,7 @@ namespace TimeTrack.Tests
             Assert.Equal(2, Context.EmployeeSessions.Count(s => s.SessionTerminate == null));
 
             Sessions.EndAllSessions();
-            Assert.Empty(new TimeTrack.Data.Services.EmployeeSessionService(new TimeTrack.Data.Repositories.EmployeeSessionRepository(Context)).GetAll());
+            Assert.Empty(new EmployeeSessionService(new EmployeeSessionRepository(Context)).GetAll());
         }
     }
 }
