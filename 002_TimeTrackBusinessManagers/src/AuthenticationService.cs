@@ -37,7 +37,8 @@ namespace TimeTrack.Business.Managers
         private static string GenerateToken(AuthenticatedUser login)
         {
             JwtSecurityTokenHandler handler = new JwtSecurityTokenHandler();
-            byte[] key = Encoding.ASCII.GetBytes("YOUR_JWT_SIGNING_SECRET");
+            // The signing key is read from the environment, never kept in the code.
+            byte[] key = Encoding.ASCII.GetBytes(Environment.GetEnvironmentVariable("TIMETRACK_JWT_SIGNING_KEY"));
             SecurityTokenDescriptor descriptor;
 
             descriptor = new SecurityTokenDescriptor

@@ -28,7 +28,12 @@ namespace TimeTrack.Business.Managers
 
         public void EndSession(int employeeId)
         {
-            EmployeeSession session = _service.GetById(employeeId);
+            // GetAll holds only the open sessions; an employee with none has nothing to end.
+            EmployeeSession session = _service.GetAll().FirstOrDefault(x => x.EmployeeId == employeeId);
+            if (session == null)
+            {
+                return;
+            }
 
             session.SessionTerminate = DateTimeOffset.Now;
 

@@ -86,6 +86,16 @@ namespace TimeTrack.Tests
 
             Sessions.EndAllSessions();
             Assert.Empty(new EmployeeSessionService(new EmployeeSessionRepository(Context)).GetAll());
+            var ended = Context.EmployeeSessions.AsNoTracking().OrderBy(s => s.Id).Select(s => s.SessionTerminate).ToList();
+
+            // EndSession ends the employee's open session and leaves the ended ones as they were.
+            Sessions.StartSession(admin.Id, DateTimeOffset.Now);
+            Sessions.EndSession(admin.Id);
+            Sessions.EndSession(admin.Id);
+            Sessions.EndAllSessions();
+            var all = Context.EmployeeSessions.AsNoTracking().OrderBy(s => s.Id).ToList();
+            Assert.Equal(ended, all.Take(2).Select(s => s.SessionTerminate).ToList());
+            Assert.NotNull(all[2].SessionTerminate);
         }
     }
 }
