@@ -33,7 +33,9 @@ namespace TimeTrack.App
             }
             catch (Exception)
             {
-                serviceProvider.GetService<Startup>().Error();
+                // The error window alone: Startup would build the main window, whose services need
+                // the database that may be what failed.
+                serviceProvider.GetService<ErrorWindow>().ShowDialog();
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using TimeTrack.App.Services;
 using TimeTrack.Data;
@@ -22,6 +24,20 @@ namespace TimeTrack.Tests
             Assert.Equal(3, Context.AssignmentStatusCodes.Count());
             Assert.Equal(9, Context.AttendanceStatusCodes.Count());
             Assert.Equal(106, Assert.Single(Context.Site.ToList()).Id);
+
+            // A database file that can't be migrated stops the context, and so the start, at once.
+            var file = Context.Database.GetDbConnection().DataSource;
+            SqliteConnection.ClearAllPools();
+            File.WriteAllText(file, "not a database");
+            try
+            {
+                Assert.Throws<SqliteException>(() => new DataContext());
+            }
+            finally
+            {
+                SqliteConnection.ClearAllPools();
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -68,12 +84,20 @@ namespace TimeTrack.Tests
             record.LunchTime = TimeSpan.FromMinutes(30);
             Attendances.Update(record);
 
+            AddAttendance(first, Sunday.AddDays(7), 9, 17);
+
             var row = Assert.Single(Attendances.GetAllForExport(Sunday, Sunday.AddDays(6)).ToList());
-            Assert.Equal($"106-{record.Id}", row.CustomerId);
+            Assert.Equal($"106-{first.CustomerId}", row.CustomerId);
             Assert.Equal(30, row.Lunch);
             Assert.Equal(450, row.TotalTime);
             var ended = Assert.Single(Assignments.GetAllForExport(Sunday, Sunday.AddDays(6)).ToList());
             Assert.Equal((2, "Dropped"), (ended.AssignmentId, ended.AssignmentStatus));
+
+            // Rows come in date order, also where the formatted dates would sort otherwise.
+            AddAttendance(first, new DateTime(2025, 12, 31), 9, 17);
+            AddAttendance(first, new DateTime(2026, 1, 2), 9, 17);
+            Assert.Equal(new[] { "12/31/2025", "01/02/2026" },
+                Attendances.GetAllForExport(new DateTime(2025, 12, 1), new DateTime(2026, 1, 31)).Select(r => r.AttendanceDate).ToArray());
         }
 
         [Fact]

@@ -11,8 +11,8 @@ namespace TimeTrack.Data.Models
     public class DataContext : DbContext
     {
         /// <summary>
-        /// Migrates on every construction, and any migration failure is swallowed, so a context may
-        /// open on an outdated schema.
+        /// Migrates on every construction; a migration failure is thrown to the caller, so no
+        /// context opens on an outdated schema.
         /// </summary>
         public DataContext() {
             try
@@ -21,6 +21,7 @@ namespace TimeTrack.Data.Models
             }
             catch (Exception)
             {
+                throw;
             }
 
         }

@@ -110,11 +110,13 @@ namespace TimeTrack.Data.Repositories
             var site = _context.Site.FirstOrDefault();
             return _context.CustomerAttendances.Where(x => x.AttendanceDate >= startDate && x.AttendanceDate < endDate)
                 .Include(ca => ca.CustomerAssignment).ThenInclude(c => c.Customer)
+                // Ordered by the stored date, before it is formatted as text.
+                .OrderBy(x => x.AttendanceDate)
                 .Select(x =>
                 new AttendanceExport
                 {
                     AttendanceDate = x.AttendanceDate.Date.ToString("d"),
-                    CustomerId = $"{site.Id}-{x.Id}",
+                    CustomerId = $"{site.Id}-{x.CustomerAssignment.CustomerId}",
                     AssignmentId = x.CustomerAssignmentId,
                     CSACaseId = x.CustomerAssignment.Customer.CSACaseId,
                     CheckIn = x.CheckIn,
@@ -125,7 +127,7 @@ namespace TimeTrack.Data.Repositories
                     AttendanceStatusCodeId = x.AttendanceStatusCodeId,
                     Validated = x.Validated,
                     TotalTime = x.TotalTime.TotalMinutes
-                }).AsEnumerable().OrderBy(x => x.AttendanceDate).AsQueryable();
+                });
         }
 
         /// <summary>

@@ -58,11 +58,13 @@ namespace TimeTrack.Data.Repositories
         }
 
         /// <summary>
-        /// GetById returns null for an unknown id, which then reaches Remove.
+        /// An unknown id deletes nothing and returns false.
         /// </summary>
         public bool Delete (int id)
         {
             var foundEntity = GetById(id);
+            if (foundEntity == null)
+                return false;
             _context.Remove(foundEntity);
             _context.SaveChanges();
             return true;

@@ -36,8 +36,7 @@ namespace TimeTrack.Data.Repositories
         {
             _context.EmployeeSessions.Add(entity);
             _context.SaveChanges();
-            // Returns false even after a successful save.
-            return false;
+            return true;
         }
         public bool Update(EmployeeSession entity)
         {
