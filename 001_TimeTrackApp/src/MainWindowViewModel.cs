@@ -44,7 +44,7 @@ namespace TimeTrack.App
 
         private void ShowPunchView()
         {
-            CurrentViewModel = (ViewModelBase) _serviceProvider.GetService(typeof(CheckInViewModel));
+            CurrentViewModel = (ViewModelBase) _serviceProvider?.GetService(typeof(CheckInViewModel));
         }
 
         private void ShowLoginView()

@@ -65,8 +65,13 @@ namespace TimeTrack.Tests
 
             vm.SelectCustomerToEditCommand.Execute(vm.CustomersWithAttendance.Single());
             Assert.Equal(2, vm.SelectedTabIndex);
+            // The times belong to the record's own day, whatever date the picker shows now.
+            vm.SelectedDate = Monday.AddDays(1);
             vm.SaveChangesToCustomerCommand.Execute(null);
             Assert.Equal("Status set to 'Scheduled' but no time value has been set.", vm.SavingSelectedCustomerMessage);
+            vm.CheckInTimeForSelectedCustomer = "nine";
+            vm.SaveChangesToCustomerCommand.Execute(null);
+            Assert.Equal("Check-in time is not a valid time.", vm.SavingSelectedCustomerMessage);
 
             vm.CheckInTimeForSelectedCustomer = "09:00";
             vm.CheckOutTimeForSelectedCustomer = "17:00";

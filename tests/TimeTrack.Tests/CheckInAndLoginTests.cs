@@ -36,6 +36,10 @@ namespace TimeTrack.Tests
                 Assert.InRange((time - DateTime.Now).TotalMinutes, -8, 8);
             }
             Assert.Equal(record.CheckIn.Value.ToString("hh:mm tt"), vm.SelectedCustomerAttendanceCheckIn);
+
+            vm.SelectedCustomer = null;
+            vm.PunchOutCommand.Execute(null);
+            Assert.Equal("Please select a customer.", vm.CheckinMessage);
         }
 
         [Fact]

@@ -37,8 +37,15 @@ namespace TimeTrack.Tests
         {
             var baker = AddAssignment(1, "Baker", Sunday);
             AddAssignment(2, "Adams", Sunday);
+            AddAssignment(3, "Clark", Sunday);
             AddAttendance(baker, Monday, 9, 17);
             var factory = new CustomerEditViewModelFactory(Assignments, Attendances);
+
+            var edit = factory.ConstructViewModel(3);
+            Assert.Equal(1, edit.CurrentStatus);
+            edit.CurrentStatus = 2;
+            edit.SaveCustomerAssignmentRelayCommand.Execute(null);
+            Assert.Equal(2, new DataContext().CustomerAssignments.Find(3).AssignmentStatusCodeId);
 
             var drop = factory.ConstructViewModel(1);
             Assert.Single(drop.SelectedCustomerAttendance);

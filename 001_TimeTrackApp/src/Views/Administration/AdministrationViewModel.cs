@@ -213,7 +213,7 @@ namespace TimeTrack.App.Views.Administration
         /// </summary>
         private void ShowDailyAttendanceView()
         {
-            CurrentViewModel = _dailyAttendanceViewModelFactory.ConstructViewModel();
+            CurrentViewModel = _dailyAttendanceViewModelFactory?.ConstructViewModel();
             
             var model = new UpdateSelectedDateModel
             {

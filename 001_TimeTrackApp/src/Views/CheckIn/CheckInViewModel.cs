@@ -144,10 +144,12 @@ namespace TimeTrack.App.Views.CheckIn
                 ClearCheckinMessage();
                 // The field is assigned before the lookups because they read SelectedCustomer.
                 _selectedCustomer = value;
-                // These lookups dereference SelectedCustomer, so a null selection would throw
-                // here.
-                GetAttendanceRecordForSelectedCustomer();
-                GetWeeklyReportForCustomer();
+                // These lookups dereference SelectedCustomer, so a cleared selection skips them.
+                if (value != null)
+                {
+                    GetAttendanceRecordForSelectedCustomer();
+                    GetWeeklyReportForCustomer();
+                }
 
                 RaisePropertyChanged("SelectedCustomer");
 

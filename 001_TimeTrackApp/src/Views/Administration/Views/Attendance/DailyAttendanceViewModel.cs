@@ -327,9 +327,13 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
             DateTime newCheckInValue;
             if (CheckInTimeForSelectedCustomer != null)
             {
-                // The "{0:d}" short date and the time text are joined and parsed with the current
-                // culture. Text that does not parse throws FormatException and stops the save.
-                newCheckInValue = Convert.ToDateTime(string.Format("{0:d} {1}", SelectedDate.Date, CheckInTimeForSelectedCustomer));
+                // The record's own "{0:d}" short date and the time text are joined and parsed with
+                // the current culture. Text that does not parse stops the save with a message.
+                if (!DateTime.TryParse(string.Format("{0:d} {1}", SelectedCustomer.AttendanceDate.Date, CheckInTimeForSelectedCustomer), out newCheckInValue))
+                {
+                    SavingSelectedCustomerMessage = "Check-in time is not a valid time.";
+                    return;
+                }
                 SelectedCustomer.CheckIn = newCheckInValue;
                 // Entering any time forces the status back to Scheduled, overriding no-show or
                 // not-scheduled.
@@ -339,7 +343,11 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
             DateTime newCheckOutValue;
             if (CheckOutTimeForSelectedCustomer != null)
             {
-                newCheckOutValue = Convert.ToDateTime(string.Format("{0:d} {1}", SelectedDate.Date, CheckOutTimeForSelectedCustomer));
+                if (!DateTime.TryParse(string.Format("{0:d} {1}", SelectedCustomer.AttendanceDate.Date, CheckOutTimeForSelectedCustomer), out newCheckOutValue))
+                {
+                    SavingSelectedCustomerMessage = "Check-out time is not a valid time.";
+                    return;
+                }
                 SelectedCustomer.CheckOut = newCheckOutValue;
                 SelectedCustomer.AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled;
             }
@@ -487,6 +495,8 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
         {
             LunchTimeValueForAll = TimeSpan.Zero;
             AdditionalTimeValueForAll = TimeSpan.Zero;
+            RaisePropertyChanged("LunchTimeValueForAll");
+            RaisePropertyChanged("AdditionalTimeValueForAll");
             CheckInTimeForSelectedCustomer = null;
             CheckOutTimeForSelectedCustomer = null;
         }

@@ -90,8 +90,8 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
         }
         
         /// <summary>
-        /// Returns the changed status when one was chosen, otherwise _currentStatus, which is never
-        /// assigned here and so stays 0.
+        /// Returns the changed status when one was chosen, otherwise _currentStatus, the
+        /// assignment's status when it was loaded.
         /// </summary>
         public int CurrentStatus
         {
@@ -206,7 +206,7 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
             // LoadData must run before the two lines below because both read SelectedCustomer.
             LoadData();
-            CurrentStatus = SelectedCustomer.Status.Id;
+            _currentStatus = SelectedCustomer.Status.Id;
             // Defaults the drop or completion date to today; ignored if the assignment already has
             // an end date.
             SelectedAssignmentStatusChangeDate = DateTime.Today;
@@ -220,6 +220,9 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
         {
             OutputMessage = "";
 
+            // A status chosen through CurrentStatus is stored with the assignment.
+            if (NewStatus != 0)
+                SelectedCustomer.AssignmentStatusCodeId = NewStatus;
             _customerAssignmentService.Update(SelectedCustomer);
 
             OutputMessage = "Saved!";
@@ -229,8 +232,8 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         private void DropCustomer()
         {
-            // Only a null comment is rejected; an empty string passes this check.
-            if (SelectedCustomer.Comment == null)
+            // A missing or emptied comment is rejected.
+            if (string.IsNullOrEmpty(SelectedCustomer.Comment))
             {
                 OutputMessage = "Please include a comment when Completing/Dropping customers.";
                 return;
@@ -261,7 +264,7 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         private void CompleteCustomer()
         {
-            if (SelectedCustomer.Comment == null)
+            if (string.IsNullOrEmpty(SelectedCustomer.Comment))
             {
                 OutputMessage = "Please include a comment when Completing/Dropping customers.";
                 return;

@@ -87,8 +87,7 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
         }
 
         /// <summary>
-        /// Design-time constructor; with a null service, loading in the chained constructor would
-        /// fail outside the designer anyway.
+        /// Design-time constructor; with a null service the chained constructor loads nothing.
         /// </summary>
         public CustomersViewModel() : this(null)
         {
@@ -122,6 +121,8 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
             SearchCustomersCommand = new RelayCommand(SearchCustomers);
 
             // Loads eagerly, so the service must be usable at construction time.
+            if (_customerAssignmentService == null)
+                return;
             LoadCurrent();
             LoadPast();
         }
