@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using Microsoft.VisualBasic.FileIO;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -83,15 +84,15 @@ namespace TimeTrack.App.Services
             for (var i = 1; i < lines.GetLength(0); i++)
             {
                 var nullOrWhiteSpace = string.IsNullOrWhiteSpace(lines[i]);
-                // Skips rows made mostly of delimiters, e.g. ",,,,", treated as blank spreadsheet
+                // Skips rows made only of delimiters, e.g. ",,,,", treated as blank spreadsheet
                 // lines.
-                var emptyDataLine = Regex.IsMatch(lines[i], @"(\W\W+){2}");
+                var emptyDataLine = Regex.IsMatch(lines[i], @"^[\s,]*$");
                 if (nullOrWhiteSpace || emptyDataLine) continue;
-                // A plain comma split: quoted fields holding commas shift columns, and a row
-                // shorter than the header throws IndexOutOfRange.
-                var lineData = lines[i].Split(',');
+                // A quoted field may hold commas; a row shorter than the header leaves the missing
+                // columns empty.
+                var lineData = new TextFieldParser(new StringReader(lines[i])) { Delimiters = new[] { "," }, HasFieldsEnclosedInQuotes = true, TrimWhiteSpace = false }.ReadFields();
                 var data = csvData.NewRow();
-                for (var j = 0; j < lenHeader; j++)
+                for (var j = 0; j < lenHeader && j < lineData.Length; j++)
                 {
                     data[j] = lineData[j];
                 }
@@ -101,7 +102,7 @@ namespace TimeTrack.App.Services
             // name, 5 case id, 6 YTD incentive total, 7 start, 8 estimated end, 9 hours.
             foreach (DataRow row in csvData.Rows)
             {
-                // Failed parses leave 0, which the zero-id checks below send to the exception
+                // Failed parses leave 0 (or no date), which the checks below send to the exception
                 // list.
                 int.TryParse(row[2].ToString(), out int customerId);
                 int.TryParse(row[5].ToString(), out int caseId);
@@ -109,6 +110,8 @@ namespace TimeTrack.App.Services
                 decimal.TryParse(row[9].ToString(), out decimal assignmentCompletedHours);
                 // Reads column 6, the YTD incentive total, stripped of "$".
                 decimal.TryParse(Convert.ToString(row[6]).Replace("$", string.Empty), out decimal incentiveTotal);
+                var startDateRead = DateTime.TryParse(row[7].ToString(), out DateTime startDate);
+                var estimatedEndDateRead = DateTime.TryParse(row[8].ToString(), out DateTime estimatedEndDate);
                 
                 // 2) Load file and update the database
                 // [2.1] update customer
@@ -142,8 +145,8 @@ namespace TimeTrack.App.Services
                     {
                         Id = assignmentId,
                         AssignmentDescription = row[1].ToString(),
-                        StartDate = DateTime.Parse(row[7].ToString()),
-                        EstimatedEndDate = DateTime.Parse(row[8].ToString()),
+                        StartDate = startDate,
+                        EstimatedEndDate = estimatedEndDate,
                         RequiredHours = assignmentCompletedHours,
                         Customer = customer,
                         AssignmentStatusCodeId = 1,
@@ -151,7 +154,7 @@ namespace TimeTrack.App.Services
                     };
                     
                     // check for nulls (i.e customer or case with not record to upload may break the insert
-                    if (customerId == 0 || caseId == 0 || assignmentId == 0)
+                    if (customerId == 0 || caseId == 0 || assignmentId == 0 || !startDateRead || !estimatedEndDateRead)
                     {
                         exceptionAssignments.Add(assignment);
                     }
