@@ -53,9 +53,16 @@ namespace TimeTrack.App
 
         private void CloseAllSessions()
         {
-            // Builds its own data context on each call instead of using Container.
-            var employeeSessionManager = new EmployeeSessionManager(new EmployeeSessionService(new EmployeeSessionRepository(new DataContext())));
-            employeeSessionManager.EndAllSessions();
+            // Builds its own data context on each call instead of using Container. A database that
+            // can't be opened holds no session to close, and start has shown the error window.
+            try
+            {
+                var employeeSessionManager = new EmployeeSessionManager(new EmployeeSessionService(new EmployeeSessionRepository(new DataContext())));
+                employeeSessionManager.EndAllSessions();
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
