@@ -120,7 +120,7 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
             SearchCustomersCommand = new RelayCommand(SearchCustomers);
 
-            // Loads eagerly, so the service must be usable at construction time.
+            // Loads eagerly; the design-time constructor has no service to load from.
             if (_customerAssignmentService == null)
                 return;
             LoadCurrent();
