@@ -32,16 +32,14 @@ namespace TimeTrack.Data.Models
         {
             var now = DateTimeOffset.Now;
             // EndDate is a DateTime compared with a DateTimeOffset, so it is read as local time.
-            var result = Assignments.FirstOrDefault(x => (x.EndDate > now || x.EndDate == null) && x.Active);
-            return result;
+            return Assignments.FirstOrDefault(x => (x.EndDate > now || x.EndDate == null) && x.Active);
         }
 
         public int CurrentAssignmentId()
         {
             var now = DateTimeOffset.Now;
-            var result = Assignments.FirstOrDefault(x => (x.EndDate > now || x.EndDate == null) && x.Active)?.Id;
             // 0 stands for no current assignment.
-            return result ?? 0;
+            return Assignments.FirstOrDefault(x => (x.EndDate > now || x.EndDate == null) && x.Active)?.Id ?? 0;
         }
     }
 }

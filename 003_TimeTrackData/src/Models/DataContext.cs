@@ -15,15 +15,7 @@ namespace TimeTrack.Data.Models
         /// context opens on an outdated schema.
         /// </summary>
         public DataContext() {
-            try
-            {
-                Database.Migrate();
-            }
-            catch (Exception)
-            {
-                throw;
-            }
-
+            Database.Migrate();
         }
         public DbSet<Customer> Customers { get; set; }                
         public DbSet<CustomerAttendance> CustomerAttendances { get; set; }

@@ -82,8 +82,7 @@ namespace TimeTrack.Data.Models
 
             // Days fold into hours so a week over 24 hours stays readable: 1 day 17:30 becomes
             // "41:30". Seconds are dropped.
-            var retres = ((result.Days*24) + result.Hours).ToString("00") + ":" + result.Minutes.ToString("00");
-            return retres;
+            return ((result.Days*24) + result.Hours).ToString("00") + ":" + result.Minutes.ToString("00");
         }
     }
 }

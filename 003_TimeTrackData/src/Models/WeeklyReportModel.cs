@@ -41,9 +41,7 @@ namespace TimeTrack.Data.Models
             // Hours are shown past 24, e.g. a 1.10:05 total becomes "34:05".
             var normalizedhours = (result.Days * 24) + result.Hours;
             // D2 keeps two digits minimum, so a negative total shows a leading minus.
-            string res = string.Format("{0:D2}:{1:D2}", normalizedhours, result.Minutes);
-            
-            return res;
+            return string.Format("{0:D2}:{1:D2}", normalizedhours, result.Minutes);
         }
     }
 }

@@ -119,13 +119,13 @@ namespace TimeTrack.Data.Repositories
         public IQueryable<AssignmentExport> GetAllForExport(DateTime start, DateTime end)
         {
             // Only assignments with status code id above 1 are exported.
-            var cas = GetAllCurrentByDateRange(start, end).Where(x => x.AssignmentStatusCodeId > 1);
+            var assignments = GetAllCurrentByDateRange(start, end).Where(x => x.AssignmentStatusCodeId > 1);
             var export = new List<AssignmentExport>();
             // Enumerating here runs the query; Customer and Status are already loaded by the
             // Includes.
-            foreach (var a in cas)
+            foreach (var a in assignments)
             {
-                var ass = new AssignmentExport
+                var assignmentExport = new AssignmentExport
                 {
                     AssignmentId = a.Id,
                     CSACaseId = a.Customer.CSACaseId,
@@ -134,7 +134,7 @@ namespace TimeTrack.Data.Repositories
                     ClosureDate = a.EndDate,
                     ClosureSet = a.EndDateSet,
                 };
-                export.Add(ass);
+                export.Add(assignmentExport);
             }
             // The result is an in-memory list wrapped as IQueryable, and further operators run in
             // process.

@@ -53,13 +53,13 @@ namespace TimeTrack.Data.Repositories
         /// <summary>
         /// Gets all attendances for a customer
         /// </summary>
-        /// <param name="assignmentId">Customer Id</param>
+        /// <param name="customerId">Customer Id</param>
         /// <returns>All customer attendances</returns>
-        public IQueryable<CustomerAttendance> GetAllForCustomer(int assignmentId)
+        public IQueryable<CustomerAttendance> GetAllForCustomer(int customerId)
         {
             // The filter compares the argument to the assignment's CustomerId, so it returns every
             // attendance across all of that customer's assignments.
-            return _context.CustomerAttendances.Where(x => x.CustomerAssignment.CustomerId == assignmentId).Include(x => x.CustomerAssignment).ThenInclude(ca => ca.Customer).OrderBy(x => x.AttendanceDate);
+            return _context.CustomerAttendances.Where(x => x.CustomerAssignment.CustomerId == customerId).Include(x => x.CustomerAssignment).ThenInclude(ca => ca.Customer).OrderBy(x => x.AttendanceDate);
         }
 
         /// <summary>
@@ -151,9 +151,9 @@ namespace TimeTrack.Data.Repositories
 
             // GroupJoin keeps every current assignment even when it has no attendances. Such an
             // assignment still produces a report row with empty weekday slots.
-            foreach (var assignment in assignments.GroupJoin(attendances, c => c.Id, a => a.CustomerAssignmentId, (cust, att) => new
+            foreach (var assignment in assignments.GroupJoin(attendances, ca => ca.Id, a => a.CustomerAssignmentId, (customerAssignment, customerAttendances) => new
             {
-                CustomerAssignment = cust, Attendances = att
+                CustomerAssignment = customerAssignment, Attendances = customerAttendances
             }))
             {
                 var weeklyReport = new WeeklyReportModel
@@ -168,28 +168,27 @@ namespace TimeTrack.Data.Repositories
                 // order.
                 foreach (var att in assignment.Attendances)
                 {
-                    // The cast relies on DayOfWeek numbering, with Sunday as 0 and Saturday as 6.
-                    switch ((int)att.AttendanceDate.DayOfWeek)
+                    switch (att.AttendanceDate.DayOfWeek)
                     {
-                        case 0:
+                        case DayOfWeek.Sunday:
                             weeklyReport.SundayAttendance = att;
                             break;
-                        case 1:
+                        case DayOfWeek.Monday:
                             weeklyReport.MondayAttendance = att;
                             break;
-                        case 2: 
+                        case DayOfWeek.Tuesday:
                             weeklyReport.TuesdayAttendance = att;
                             break;
-                        case 3:
+                        case DayOfWeek.Wednesday:
                             weeklyReport.WednesdayAttendance = att;
                             break;
-                        case 4:
+                        case DayOfWeek.Thursday:
                             weeklyReport.ThursdayAttendance = att;
                             break;
-                        case 5:
+                        case DayOfWeek.Friday:
                             weeklyReport.FridayAttendance = att;
                             break;
-                        case 6: 
+                        case DayOfWeek.Saturday:
                             weeklyReport.SaturdayAttendance = att;
                             break;
                     }
@@ -277,10 +276,10 @@ namespace TimeTrack.Data.Repositories
                 .Where(x => x.AttendanceDate >= start && x.AttendanceDate < end.AddDays(1))
                 .Include(x => x.AttendanceStatusCode);
 
-            foreach (var assignment in assignments.GroupJoin(attendances, c => c.Id, a => a.CustomerAssignmentId, (cust, att) => new
+            foreach (var assignment in assignments.GroupJoin(attendances, ca => ca.Id, a => a.CustomerAssignmentId, (customerAssignment, customerAttendances) => new
             {
-                CustomerAssignment = cust,
-                Attendances = att
+                CustomerAssignment = customerAssignment,
+                Attendances = customerAttendances
             }))
             {
                 // Every day starts as "No Record". A weekday with no attendance keeps this text,
@@ -302,9 +301,9 @@ namespace TimeTrack.Data.Repositories
                 // missing check-out on the later record leaves the earlier check-out in place.
                 foreach (var att in assignment.Attendances)
                 {
-                    switch ((int)att.AttendanceDate.DayOfWeek)
+                    switch (att.AttendanceDate.DayOfWeek)
                     {
-                        case 0:
+                        case DayOfWeek.Sunday:
                             if (att.CheckIn.HasValue)
                             {
                                 // Uses a 12-hour clock with an AM/PM marker, for example 01:05 PM.
@@ -314,7 +313,7 @@ namespace TimeTrack.Data.Repositories
 
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.SundayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.SundayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.SundayComment = att.Comment;
@@ -325,79 +324,79 @@ namespace TimeTrack.Data.Repositories
                             // loaded by the Include above.
                             weeklyReport.SundayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 1:
+                        case DayOfWeek.Monday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.MondayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.MondayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.MondayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.MondayComment = att.Comment;
                             weeklyReport.MondayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 2:
+                        case DayOfWeek.Tuesday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.TuesdayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.TuesdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.TuesdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.TuesdayComment = att.Comment;
                             weeklyReport.TuesdayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 3:
+                        case DayOfWeek.Wednesday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.WednesdayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.WednesdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.WednesdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.WednesdayComment = att.Comment;
                             weeklyReport.WednesdayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 4:
+                        case DayOfWeek.Thursday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.ThursdayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.ThursdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.ThursdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.ThursdayComment = att.Comment;
                             weeklyReport.ThursdayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 5:
+                        case DayOfWeek.Friday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.FridayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.FridayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.FridayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.FridayComment = att.Comment;
                             weeklyReport.FridayTotalTime = att.TotalTime > TimeSpan.Zero ? $"{att.TotalTime.Hours:00}:{att.TotalTime.Minutes:00}" : att.AttendanceStatusCode.Description;
                             break;
-                        case 6:
+                        case DayOfWeek.Saturday:
                             if (att.CheckIn.HasValue)
                             {
                                 weeklyReport.SaturdayCheckIn = att.CheckIn.Value.ToString("hh:mm tt");
                             }
                             if (att.CheckOut.HasValue)
                             {
-                                weeklyReport.SaturdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt"); ;
+                                weeklyReport.SaturdayCheckOut = att.CheckOut.Value.ToString("hh:mm tt");
                             }
 
                             weeklyReport.SaturdayComment = att.Comment;

@@ -28,8 +28,7 @@ namespace TimeTrack.Data.Repositories
         {
             // Both collections are eager-loaded so callers can use CurrentAssignment and
             // attendance lists without further queries.
-            var result = _context.Customers.Include(att => att.CustomerAttendances).Include(ca => ca.Assignments);                
-            return result;
+            return _context.Customers.Include(att => att.CustomerAttendances).Include(ca => ca.Assignments);
         }
 
         public IQueryable<Customer> GetAllWithoutAttendanceByDate(DateTimeOffset date)
@@ -43,8 +42,7 @@ namespace TimeTrack.Data.Repositories
 
         public Customer GetById(int id)
         {
-            var foundEntity = _context.Customers.FirstOrDefault(x => x.Id == id);
-            return foundEntity;
+            return _context.Customers.FirstOrDefault(x => x.Id == id);
         }
 
         public Customer GetByStringId(string id)

@@ -41,15 +41,13 @@ namespace TimeTrack.Data.Repositories
 
         public Employee GetById(int id)
         {
-            var foundEntity = _context.Employees.FirstOrDefault(x => x.Id == id);
-            return foundEntity;
+            return _context.Employees.FirstOrDefault(x => x.Id == id);
         }
 
         public Employee GetByStringId(string id)
         {
             // Usernames are looked up by exact match; with duplicates the first row found wins.
-            var foundEntity = _context.Employees.FirstOrDefault(x => x.Username == id);
-            return foundEntity;
+            return _context.Employees.FirstOrDefault(x => x.Username == id);
         }
 
         public bool Update(Employee entity)

@@ -23,8 +23,7 @@ namespace TimeTrack.Data.Repositories
         {
             // Looks up by EmployeeId, not session Id, and returns the first session for that
             // employee, open or closed.
-            var foundEntity = _context.EmployeeSessions.FirstOrDefault(x => x.EmployeeId == id);
-            return foundEntity;
+            return _context.EmployeeSessions.FirstOrDefault(x => x.EmployeeId == id);
         }
 
         public EmployeeSession GetByStringId(string id)

@@ -10,37 +10,37 @@ namespace TimeTrack.Data.Services
     /// </summary>
     public class CustomerService : ICustomerService
     {
-        private readonly ICustomerRepository _customerRespository;
+        private readonly ICustomerRepository _customerRepository;
 
-        public CustomerService(ICustomerRepository customerRespository)
+        public CustomerService(ICustomerRepository customerRepository)
         {
-            _customerRespository = customerRespository;
+            _customerRepository = customerRepository;
         }
 
 
         public bool Add(Customer entity)
         {
-            return _customerRespository.Add(entity);
+            return _customerRepository.Add(entity);
         }
 
         public IQueryable<Customer> GetAll()
         {
-            return _customerRespository.GetAll();
+            return _customerRepository.GetAll();
         }
 
         public Customer GetById(int id)
         {
-            return _customerRespository.GetById(id);
+            return _customerRepository.GetById(id);
         }
 
         public Customer GetByStringId(string id)
         {
-            return _customerRespository.GetByStringId(id);
+            return _customerRepository.GetByStringId(id);
         }
 
         public bool Update(Customer entity)
         {
-            return _customerRespository.Update(entity);
+            return _customerRepository.Update(entity);
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace TimeTrack.Data.Services
         /// </summary>
         public IQueryable<Customer> GetAllWithoutAttendanceByDate(DateTimeOffset date)
         {
-            return _customerRespository.GetAllWithoutAttendanceByDate(date);
+            return _customerRepository.GetAllWithoutAttendanceByDate(date);
         }
     }
 }
