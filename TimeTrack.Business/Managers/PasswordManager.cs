@@ -17,21 +17,16 @@ namespace TimeTrack.Business.Managers
 
             byte[] calcHash = rfcHash.GetBytes(20);
 
-            int isValid = 1;
+            bool isValid = true;
             for (int i = 0; i < 20; i++)
             {
                 if (hashedBytes[i + 16] != calcHash[i])
                 {
-                    isValid = 0;
+                    isValid = false;
                 }
             }
 
-            if (isValid == 1)
-            {
-                return true;
-            }
-
-            return false;
+            return isValid;
         }
 
         public string HashPassword(string password)

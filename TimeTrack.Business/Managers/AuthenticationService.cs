@@ -39,9 +39,7 @@ namespace TimeTrack.Business.Managers
             JwtSecurityTokenHandler handler = new JwtSecurityTokenHandler();
             // The signing key is read from the environment, never kept in the code.
             byte[] key = Encoding.ASCII.GetBytes(Environment.GetEnvironmentVariable("TIMETRACK_JWT_SIGNING_KEY"));
-            SecurityTokenDescriptor descriptor;
-
-            descriptor = new SecurityTokenDescriptor
+            SecurityTokenDescriptor descriptor = new SecurityTokenDescriptor
             {
                 Subject = new ClaimsIdentity(new[]
                 {
@@ -52,7 +50,7 @@ namespace TimeTrack.Business.Managers
 
                 SigningCredentials =
                     new SigningCredentials(new SymmetricSecurityKey(key),
-                        "http://www.w3.org/2001/04/xmldsig-more#hmac-sha256"),
+                        SecurityAlgorithms.HmacSha256Signature),
             };
 
 
