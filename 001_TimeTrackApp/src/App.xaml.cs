@@ -47,7 +47,7 @@ namespace TimeTrack.App
         /// <summary>
         /// Configure Dependency injection container
         /// </summary>
-        public void ConfigureServices(IServiceCollection serviceProvider)
+        public void ConfigureServices(IServiceCollection services)
         {
         }
 

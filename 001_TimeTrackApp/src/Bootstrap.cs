@@ -51,7 +51,6 @@ namespace TimeTrack.App
             serviceCollection.AddTransient<AdministrationViewModel>();
             serviceCollection.AddTransient<CheckInViewModel>();
             serviceCollection.AddTransient<ImportExportViewModel>();
-            serviceCollection.AddTransient<CheckInViewModel>();
             
             // managers
             serviceCollection.AddTransient<IPasswordManager, PasswordManager>();

@@ -44,7 +44,7 @@ namespace TimeTrack.App.Services
             var exceptionAssignments = new List<CustomerAssignment>();
             var results = new ImportExportResultModel();
             
-            // 1) Upload file
+            // Upload file
             // open explorer 
             var openFileDialog = new Microsoft.Win32.OpenFileDialog()
             {
@@ -54,19 +54,17 @@ namespace TimeTrack.App.Services
             // A cancelled dialog also returns false and gives this message.
             if (result == false)
             {
-                var returnMessage = "Unable to open Explorer.";
-                results.Message = returnMessage;
+                results.Message = "Unable to open Explorer.";
                 return results;
             }
             // get file names
             string[] files = openFileDialog.FileNames;
             if (files.Length > 1)
             {
-                var returnMessage = "More than one file was selected. Please select one file to proceed.";
-                results.Message = returnMessage;
+                results.Message = "More than one file was selected. Please select one file to proceed.";
                 return results;
             }
-            // [1.2] get file data
+            // get file data
             var csvFilePathName = files[0];
             // Assumes a header row; an empty file makes lines[0] throw.
             var lines = File.ReadAllLines(csvFilePathName);
@@ -113,8 +111,8 @@ namespace TimeTrack.App.Services
                 var startDateRead = DateTime.TryParse(row[7].ToString(), out DateTime startDate);
                 var estimatedEndDateRead = DateTime.TryParse(row[8].ToString(), out DateTime estimatedEndDate);
                 
-                // 2) Load file and update the database
-                // [2.1] update customer
+                // Load file and update the database
+                // update customer
                 var customer = _customerService.GetById(customerId);
                 // A new customer is only attached to a new assignment, not saved by its own call
                 // here.
@@ -129,7 +127,7 @@ namespace TimeTrack.App.Services
                         YTDIncentiveTotal = incentiveTotal
                     };
                 }
-                // [2.2] update assignment
+                // update assignment
                 // update all assignments to inactive first
                 var assignments = _customerAssignmentService.GetAllByCustomerId(customerId);
                 foreach (var eachAssignment in assignments)
@@ -201,15 +199,13 @@ namespace TimeTrack.App.Services
             // Both branches return the exception list; it is empty on full success.
             if (exceptionAssignments.Count > 0)
             {
-                var returnMessage = "File was partially uploaded.";
-                results.Message = returnMessage;
+                results.Message = "File was partially uploaded.";
                 results.AssignmentsExceptionList = exceptionAssignments;
                 return results;
             }
             else
             {
-                var returnMessage = "File was uploaded successfully!";
-                results.Message = returnMessage;
+                results.Message = "File was uploaded successfully!";
                 results.AssignmentsExceptionList = exceptionAssignments;
                 return results;
             }
@@ -257,7 +253,7 @@ namespace TimeTrack.App.Services
             catch (Exception ex)
             {
                 // A write failure returns the exception text and skips the second file.
-                return ex.Message.ToString();
+                return ex.Message;
             }
             
             // export the second file
@@ -289,7 +285,7 @@ namespace TimeTrack.App.Services
             }
             catch (Exception ex)
             {
-                return ex.Message.ToString();
+                return ex.Message;
             }
 
             return "Exported!";

@@ -34,7 +34,7 @@ namespace TimeTrack.App.Views.Administration
         private readonly ICustomersViewModelFactory _customersViewModelFactory;
         #endregion
 
-        #region Properteis
+        #region Properties
         public ViewModelBase CurrentViewModel
         {
             get { return _currentViewModel; }

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
+using TimeTrack.App.Models;
 using TimeTrack.App.Services;
 using TimeTrack.App.Views.Login;
 using TimeTrack.Data.Models;
@@ -176,7 +177,6 @@ namespace TimeTrack.App.Views.CheckIn
         {
             _customerAttendanceService = customerAttendanceService;
             _customerService = customerService;
-            _customerAttendanceService = customerAttendanceService;
             _customerAssignmentService = customerAssignmentService;
 
             ShowLoginViewCommand = new RelayCommand(ShowLoginView);
@@ -212,7 +212,7 @@ namespace TimeTrack.App.Views.CheckIn
             var actualCheckIn = RoundMinutes(now);
             var today = now.Date;
             var customerId = _selectedCustomer.CustomerId;
-            var rosterId = _selectedCustomer.Id;
+            var assignmentId = _selectedCustomer.Id;
             // At most one attendance row per customer per day is assumed. The lookup decides
             // between inserting a new row and updating the existing one.
             var previousAttendance = _customerAttendanceService.GetForCustomerByDate(customerId, today);
@@ -228,8 +228,8 @@ namespace TimeTrack.App.Views.CheckIn
                     CheckIn = actualCheckIn,
                     AdditionalTime =new TimeSpan(),
                     LunchTime = new TimeSpan(),
-                    CustomerAssignmentId = rosterId,
-                    AttendanceStatusCodeId = 1,
+                    CustomerAssignmentId = assignmentId,
+                    AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled,
                     Validated = false
                 };
                 _customerAttendanceService.Add(checkin);
@@ -249,7 +249,7 @@ namespace TimeTrack.App.Views.CheckIn
                 // This reaches a row that already exists without a check-in, for example one
                 // created by an earlier check-out.
                 previousAttendance.CheckIn = actualCheckIn;
-                previousAttendance.AttendanceStatusCodeId = 1;
+                previousAttendance.AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled;
                _customerAttendanceService.Update(previousAttendance);
 
                 CheckinMessage = SelectedCustomer.Customer.FullName + " was sucessfully checked in at " + actualCheckIn.ToString("hh:mm tt") + "!";
@@ -273,26 +273,26 @@ namespace TimeTrack.App.Views.CheckIn
             var today = now.Date;
             var actualCheckOut = RoundMinutes(now);
             var customerId = _selectedCustomer.CustomerId;
-            var rosterId = _selectedCustomer.Id;
+            var assignmentId = _selectedCustomer.Id;
             var previousAttendance = _customerAttendanceService.GetForCustomerByDate(customerId, today);
 
             // A check-out with no prior row still creates a record, leaving CheckIn null. A later
             // check-in then fills it through the update branch.
             if (previousAttendance == null)
             {
-                var checkin = new CustomerAttendance
+                var checkout = new CustomerAttendance
                 {
                     CustomerId = customerId,
                     AttendanceDate = today,
                     CheckOut = actualCheckOut,
                     AdditionalTime = new TimeSpan(),
                     LunchTime = new TimeSpan(),
-                    CustomerAssignmentId = rosterId,
-                    AttendanceStatusCodeId = 1,
+                    CustomerAssignmentId = assignmentId,
+                    AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled,
                     Validated = false
                 };
                 CheckinMessage = SelectedCustomer.Customer.FullName + " was checked out for the day!";
-                _customerAttendanceService.Add(checkin);
+                _customerAttendanceService.Add(checkout);
 
                 GetAttendanceRecordForSelectedCustomer();
 

@@ -29,15 +29,15 @@ namespace TimeTrack.App.Views.Login
                 new EmployeeSessionManager(
                     new EmployeeSessionService(new EmployeeSessionRepository(new DataContext())));
             PasswordManager passwordManager = new PasswordManager();
-            string email = EmailAddress.Text.ToString();
-            Employee currentEmployee = employeeService.GetByStringId(email);
-            // An unknown e-mail shows the same message as a wrong password, so the two cases look
+            string username = EmailAddress.Text;
+            Employee currentEmployee = employeeService.GetByStringId(username);
+            // An unknown username shows the same message as a wrong password, so the two cases look
             // alike.
             if (currentEmployee == null)
             {
                 errormessage.Text = "Username or password does not match.";
-                EmailAddress.Text = email;
-                // Only the password is cleared; the e-mail stays for another try.
+                EmailAddress.Text = username;
+                // Only the password is cleared; the username stays for another try.
                 Password.Password = "";
                 Messenger.Default.Send(new ChangePage(typeof(LoginViewModel)));
                 return;
@@ -51,7 +51,7 @@ namespace TimeTrack.App.Views.Login
             else
             {
                 errormessage.Text = "Username or password does not match.";
-                EmailAddress.Text = email;
+                EmailAddress.Text = username;
                 Password.Password = "";
                 Messenger.Default.Send(new ChangePage(typeof(LoginViewModel)));
             }

@@ -31,8 +31,8 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
         /// Zero means no status chosen; the bulk action refuses to run while it is zero.
         /// </summary>
         public int StatusForAllUncheckedAttendance { get; set; }
-        private string _checkInTimeForSelectedEmployee { get; set; }
-        public string _checkOutTimeForSelectedEmployee { get; set; }
+        private string _checkInTimeForSelectedCustomer { get; set; }
+        private string _checkOutTimeForSelectedCustomer { get; set; }
 
         private string _savingSelectedCustomerMessage { get; set; }
         private string _savingBulkChangesMessage { get; set; }
@@ -62,23 +62,23 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
         private readonly ICustomerAssignmentService _customerAssignmentService;
 
 
-        public string CheckInTimeForSelectedCustomer { get { return _checkInTimeForSelectedEmployee; }
+        public string CheckInTimeForSelectedCustomer { get { return _checkInTimeForSelectedCustomer; }
             set
             {
-                if (_checkInTimeForSelectedEmployee == value)
+                if (_checkInTimeForSelectedCustomer == value)
                     return;
-                _checkInTimeForSelectedEmployee = value;
+                _checkInTimeForSelectedCustomer = value;
                 RaisePropertyChanged("CheckInTimeForSelectedCustomer");
             }
         }
         public string CheckOutTimeForSelectedCustomer
         {
-            get { return _checkOutTimeForSelectedEmployee; }
+            get { return _checkOutTimeForSelectedCustomer; }
             set
             {
-                if (_checkOutTimeForSelectedEmployee == value)
+                if (_checkOutTimeForSelectedCustomer == value)
                     return;
-                _checkOutTimeForSelectedEmployee = value;
+                _checkOutTimeForSelectedCustomer = value;
                 RaisePropertyChanged("CheckOutTimeForSelectedCustomer");
             }
         }
@@ -111,7 +111,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                     return;
                 _selectedDate = value;
                 // Broadcast first so other listeners see the new date. The lists are not reloaded
-                // here; ChangeSelecteDate reloads them after setting this.
+                // here; ChangeSelectedDate reloads them after setting this.
                 Messenger.Default.Send(new SelectedDateChangeModel { NewSelectedDate = value });
                 RaisePropertyChanged("SelectedDate");
                 RaisePropertyChanged("CustomersWithAttendance");
@@ -201,11 +201,11 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
             OnSelectedTabIndexChangedCommand = new RelayCommand(OnSelectedTabIndexChanged);
             CheckInSelectedCustomerAsNotScheduledCommand = new RelayCommand<CustomerAssignment>(CheckInSelectedCustomerAsNotScheduled);
 
-            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendaceId) => { ShowEditCustomerAttendance(customerAttendaceId); });
+            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendanceId) => { ShowEditCustomerAttendance(customerAttendanceId); });
 
             // Messenger.Default keeps this registration for the whole application, so incoming
             // date updates reach this instance even while it is not shown.
-            Messenger.Default.Register<UpdateSelectedDateModel>(this, ChangeSelecteDate);
+            Messenger.Default.Register<UpdateSelectedDateModel>(this, ChangeSelectedDate);
         }
 
         private void OnSelectedTabIndexChanged()
@@ -238,7 +238,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                     AttendanceDate = SelectedDate.Date,
                     CustomerAssignmentId = customerAssignment.Id,
                     CustomerId = customerAssignment.CustomerId,
-                    AttendanceStatusCodeId = (int)Models.AttendanceStatus.Scheduled
+                    AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled
                 };
             }
             else
@@ -264,7 +264,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                     AttendanceDate = SelectedDate.Date,
                     CustomerAssignmentId = customerAssignment.Id,
                     CustomerId = customerAssignment.CustomerId,
-                    AttendanceStatusCodeId = (int)Models.AttendanceStatus.NoShow,
+                    AttendanceStatusCodeId = (int)AttendanceStatus.NoShow,
                     Validated = true
                 };
             }
@@ -290,7 +290,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                     AttendanceDate = SelectedDate.Date,
                     CustomerAssignmentId = customerAssignment.Id,
                     CustomerId = customerAssignment.CustomerId,
-                    AttendanceStatusCodeId = (int)Models.AttendanceStatus.NoSchedule,
+                    AttendanceStatusCodeId = (int)AttendanceStatus.NoSchedule,
                     Validated = true
                 };
             }
@@ -465,7 +465,6 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
             {
                 SavingBulkChangesMessage = "Please select a time.";
             }
-            return;
         }
 
         private void SetAllAttendanceLunchTimeValues()
@@ -533,7 +532,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                 return "Black";
         }
 
-        private void ChangeSelecteDate(UpdateSelectedDateModel selectedDate)
+        private void ChangeSelectedDate(UpdateSelectedDateModel selectedDate)
         {
             // Setting the date broadcasts and raises the change before the lists are loaded for
             // the new date.

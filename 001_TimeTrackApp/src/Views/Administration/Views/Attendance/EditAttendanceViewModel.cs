@@ -22,8 +22,8 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
         private readonly IValidationService _validationService;
         private int _customerAttendanceId;
         private CustomerAttendance _selectedCustomer { get; set; }
-        private string _checkInTimeForSelectedEmployee { get; set; }
-        public string _checkOutTimeForSelectedEmployee { get; set; }
+        private string _checkInTimeForSelectedCustomer { get; set; }
+        private string _checkOutTimeForSelectedCustomer { get; set; }
         private string _savingSelectedCustomerMessage { get; set; }
         private string _validationMessage { get; set; }
 
@@ -111,9 +111,9 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                         break;
                 }
 
-                // Any time edit also sets the status code to 1.
+                // Any time edit also sets the status code to Scheduled.
                 SelectedCustomer.CheckIn = timevalue;
-                SelectedCustomer.AttendanceStatusCodeId = 1;
+                SelectedCustomer.AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled;
                 // The setter raises only SelectedCustomer, not this property's own name.
                 RaisePropertyChanged("SelectedCustomer");
             }
@@ -176,7 +176,7 @@ namespace TimeTrack.App.Views.Administration.Views.Attendance
                 }
 
                 SelectedCustomer.CheckOut = timevalue;
-                SelectedCustomer.AttendanceStatusCodeId = 1;
+                SelectedCustomer.AttendanceStatusCodeId = (int)AttendanceStatus.Scheduled;
                 RaisePropertyChanged("SelectedCustomer");
             }
         }

@@ -32,7 +32,7 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         private int _selectedCustomerId { get; set; }
         private CustomerAssignment _selectedCustomer { get; set; }
-        private ObservableCollection<CustomerAttendance> _selectedCustomerAttenedance { get; set; }
+        private ObservableCollection<CustomerAttendance> _selectedCustomerAttendance { get; set; }
 
         private DateTime _selectedCustomerStartDate { get; set; }
 
@@ -55,13 +55,13 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
                 if (!SelectedCustomer.EndDate.HasValue)
                     return _selectedAssignmentStatusChangeDate;
                 else if (SelectedCustomer.EndDate.HasValue)
-                    return (DateTime)SelectedCustomer.EndDate.Value;
+                    return SelectedCustomer.EndDate.Value;
                 else
                     return _selectedAssignmentStatusChangeDate;
             }
             set
             {
-                // Prevent changing the end date is it has allready been set.
+                // Prevent changing the end date if it has already been set.
                 if (SelectedCustomer.EndDate.HasValue)
                     return;
 
@@ -150,10 +150,10 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         public ObservableCollection<CustomerAttendance> SelectedCustomerAttendance
         {
-            get => _selectedCustomerAttenedance;
+            get => _selectedCustomerAttendance;
             set
             {
-                _selectedCustomerAttenedance = value;
+                _selectedCustomerAttendance = value;
                 RaisePropertyChanged();
             }
         }
@@ -188,20 +188,20 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
 
         //------------------------------------------------------------------------------
 
-        // One parameterized constructor defiend to be used for regular use and for DI
-        public CustomerEditViewModel(int selectedCustomerId, ICustomerAssignmentService customerAssignmentService, ICustomerAttendanceService cusoCustomerAttendanceService)
+        // One parameterized constructor defined to be used for regular use and for DI
+        public CustomerEditViewModel(int selectedCustomerId, ICustomerAssignmentService customerAssignmentService, ICustomerAttendanceService customerAttendanceService)
         {
             // NewStatus is reset first so CurrentStatus falls back until the user picks a status.
             NewStatus = 0; 
             SelectedCustomerId = selectedCustomerId;
             _customerAssignmentService = customerAssignmentService;
-            _customerAttendanceService = cusoCustomerAttendanceService;
+            _customerAttendanceService = customerAttendanceService;
             SaveCustomerAssignmentRelayCommand = new RelayCommand(SaveCustomerAssignment);
             DropCustomerCommand = new RelayCommand(DropCustomer);
             CompleteCustomerCommand = new RelayCommand(CompleteCustomer);
-            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendaceId) =>
+            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendanceId) =>
             {
-                ShowEditCustomerAttendance(customerAttendaceId);
+                ShowEditCustomerAttendance(customerAttendanceId);
             });
 
             // LoadData must run before the two lines below because both read SelectedCustomer.

@@ -60,11 +60,11 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
                 {
                     // Whitespace-only text is not caught by IsNullOrEmpty, so it trims to empty
                     // and matches every name.
-                    var searchTextLower = SearchText.Trim();
+                    var trimmedSearchText = SearchText.Trim();
                     // Both sides are upper-cased, so "smi" matches "SMITH". A null Customer or
                     // FullName would throw here.
                     return new ObservableCollection<CustomerAssignment>
-                        (CurrentCustomers.Where(x => x.Customer.FullName.ToUpper().Contains(searchTextLower.ToUpper())));
+                        (CurrentCustomers.Where(x => x.Customer.FullName.ToUpper().Contains(trimmedSearchText.ToUpper())));
                 }
             }
         }
@@ -79,9 +79,9 @@ namespace TimeTrack.App.Views.Administration.Views.Customers
                 }
                 else
                 {
-                    var searchTextLower = SearchText.Trim();
+                    var trimmedSearchText = SearchText.Trim();
                     return new ObservableCollection<CustomerAssignment>
-                        (PastCustomers.Where(x => x.Customer.FullName.ToUpper().Contains(searchTextLower.ToUpper())));
+                        (PastCustomers.Where(x => x.Customer.FullName.ToUpper().Contains(trimmedSearchText.ToUpper())));
                 }
             }
         }

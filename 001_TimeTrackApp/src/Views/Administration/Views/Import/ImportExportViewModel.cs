@@ -87,7 +87,7 @@ namespace TimeTrack.App.Views.Administration.Views.Import
                 throw new Exception("Use only for design mode!");
         }
 
-        // One parameterized constructor defiend to be used for regular use and for DI
+        // One parameterized constructor defined to be used for regular use and for DI
         public ImportExportViewModel(ImportExportService importExportService)
         {
             // The default range is the last seven days up to today, both at midnight.
@@ -109,17 +109,13 @@ namespace TimeTrack.App.Views.Administration.Views.Import
             ImportExportMessage = "";
             // The fields are read directly; the range is passed as set, with no check that start
             // is not after end.
-            var startDate = _selectedStartDate;
-            var endDate = _selectedEndDate;
-            ImportExportMessage=_importExportService.Export(startDate, endDate);
+            ImportExportMessage = _importExportService.Export(_selectedStartDate, _selectedEndDate);
         }
 
         private void ExportDataForPrint()
         {
             ImportExportMessage = "";
-            var startDate = _selectedStartDate;
-            var endDate = _selectedEndDate;
-            ImportExportMessage = _importExportService.ExportPrintReport(startDate, endDate);
+            ImportExportMessage = _importExportService.ExportPrintReport(_selectedStartDate, _selectedEndDate);
         }
 
         private void ImportCustomers()

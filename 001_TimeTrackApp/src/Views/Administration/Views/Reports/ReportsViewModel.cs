@@ -136,7 +136,7 @@ namespace TimeTrack.App.Views.Administration.Views.Reports
 
         //------------------------------------------------------------------------------
 
-        // One parameterized constructor defiend to be used for regular use and for DI
+        // One parameterized constructor defined to be used for regular use and for DI
         public ReportsViewModel(ICustomerAttendanceService customerAttendanceService)
         {
             _customerAttendanceService = customerAttendanceService;
@@ -146,11 +146,11 @@ namespace TimeTrack.App.Views.Administration.Views.Reports
             // diff is 0.
             var currentDate = DateTime.Now;
 
-            int dayStart = (int)DayOfWeek.Sunday;
+            var dayStart = DayOfWeek.Sunday;
 
             // Adding 7 before the modulo keeps diff in the range 0 to 6 if dayStart is ever
             // changed to a later weekday.
-            int diff = (7 + (currentDate.DayOfWeek - (DayOfWeek)dayStart)) % 7;
+            int diff = (7 + (currentDate.DayOfWeek - dayStart)) % 7;
 
             // Assigning the property rather than the field runs the setter, which also sets the
             // end date and loads data before the commands below exist.
@@ -161,9 +161,9 @@ namespace TimeTrack.App.Views.Administration.Views.Reports
                 ShowCustomerEditView(id);
             });
 
-            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendaceId) =>
+            ShowEditCustomerAttendanceCommand = new RelayCommand<int>((customerAttendanceId) =>
             {
-                ShowEditCustomerAttendance(customerAttendaceId);
+                ShowEditCustomerAttendance(customerAttendanceId);
             });
 
             ShowDailyAttendanceViewCommand = new RelayCommand<DateTime>((date) =>
@@ -171,12 +171,12 @@ namespace TimeTrack.App.Views.Administration.Views.Reports
                 ShowDailyAttendanceView(date);
             });
 
-            Messenger.Default.Register<UpdateSummaryStartDate>(this, (selectedDate) => ChangeSelecteDate(selectedDate));
+            Messenger.Default.Register<UpdateSummaryStartDate>(this, (selectedDate) => ChangeSelectedDate(selectedDate));
             // The setter above has already loaded data, so this is a second load of the same week.
             LoadData();
         }
 
-        private void ChangeSelecteDate(UpdateSummaryStartDate selectedDate)
+        private void ChangeSelectedDate(UpdateSummaryStartDate selectedDate)
         {
             SelectedStartDate = selectedDate.NewSelectedDate;
         }

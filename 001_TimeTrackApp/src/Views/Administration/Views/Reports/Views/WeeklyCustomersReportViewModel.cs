@@ -44,7 +44,7 @@ namespace TimeTrack.App.Views.Administration.Views.Reports.Views
                 throw new Exception("Use only for design mode!");
         }
 
-        // One parameterized constructor defiend to be used for regular use and for DI
+        // One parameterized constructor defined to be used for regular use and for DI
         public WeeklyCustomersReportViewModel(ICustomerService customerService)
         {
             _customerService = customerService;
@@ -52,10 +52,7 @@ namespace TimeTrack.App.Views.Administration.Views.Reports.Views
 
         private ListCollectionView LoadData()
         {
-            ListCollectionView listCollectionViewAttendances =
-                new ListCollectionView(_customerService.GetAll().ToList());
-
-            return listCollectionViewAttendances;
+            return new ListCollectionView(_customerService.GetAll().ToList());
         }
     }
 }
